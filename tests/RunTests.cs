@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using Tekla.Structures.Geometry3d;
+using Tekla.Structures.Model;
+using Tekla.Structures.Plugins;
+using Xunit;
+
+// The host's model and work plane are shared by every test, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CS_Hollow_Core_Lifting_Tool_Net_m020.Tests
+{
+    public class RunTests
+    {
+        [Fact]
+        public void RunWithoutLicenceModelsNothingAndPutsTheWorkPlaneBack()
+        {
+            Beam slab = new Beam { StartPoint = new Point(0, 0, 0), EndPoint = new Point(6000, 0, 0) };
+            slab.Profile.ProfileString = "200*1200";
+            slab.Insert();
+            Model model = new Model();
+            TransformationPlane plane = model.GetWorkPlaneHandler().GetCurrentTransformationPlane();
+            int before = Count(model);
+            PluginData data = new PluginData { lifterComponent = "Lifter", length = 100 };
+            var input = new List<PluginBase.InputDefinition> { new PluginBase.InputDefinition(slab.Identifier), new PluginBase.InputDefinition(new Point(1000, -337.5, 0)) };
+
+            Assert.True(new HollowCoreLiftingTool(data).Run(input));
+
+            Assert.Equal(before, Count(model));
+            Assert.Same(plane, model.GetWorkPlaneHandler().GetCurrentTransformationPlane());
+        }
+
+        private static int Count(Model model)
+        {
+            int count = 0;
+            for (ModelObjectEnumerator objects = model.GetModelObjectSelector().GetAllObjects(); objects.MoveNext();)
+                count++;
+            return count;
+        }
+    }
+}
