@@ -14,9 +14,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020.Tests
         [Fact]
         public void RunWithoutLicenceModelsNothingAndPutsTheWorkPlaneBack()
         {
-            Beam slab = new Beam { StartPoint = new Point(0, 0, 0), EndPoint = new Point(6000, 0, 0) };
-            slab.Profile.ProfileString = "200*1200";
-            slab.Insert();
+            Beam slab = Program.ModelSlab(5);
             Model model = new Model();
             TransformationPlane plane = model.GetWorkPlaneHandler().GetCurrentTransformationPlane();
             int before = Count(model);
