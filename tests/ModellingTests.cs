@@ -84,7 +84,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020.Tests
 
             Assert.True((bool)Call("SetupLifterPosition", new Point(x, 100, z), lifter, 6000.0, slab.GetAssembly()));
 
-            Component component = Objects().OfType<Component>().Last();
+            Component component = Objects(model).OfType<Component>().Last();
             ModelObjectEnumerator children = component.GetChildren();
             Assert.True(children.MoveNext());
             Beam child = (Beam)children.Current;
@@ -168,7 +168,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020.Tests
             return typeof(HollowCoreLiftingTool).GetMethod(step, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(tool, args);
         }
 
-        private IEnumerable<ModelObject> Objects()
+        internal static IEnumerable<ModelObject> Objects(Model model)
         {
             for (ModelObjectEnumerator objects = model.GetModelObjectSelector().GetAllObjects(); objects.MoveNext();)
                 yield return objects.Current;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using Tekla.Structures.Plugins;
@@ -17,22 +18,14 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020.Tests
             Beam slab = Program.ModelSlab(5);
             Model model = new Model();
             TransformationPlane plane = model.GetWorkPlaneHandler().GetCurrentTransformationPlane();
-            int before = Count(model);
+            int before = ModellingTests.Objects(model).Count();
             PluginData data = new PluginData { lifterComponent = "Lifter", length = 100 };
             var input = new List<PluginBase.InputDefinition> { new PluginBase.InputDefinition(slab.Identifier), new PluginBase.InputDefinition(new Point(1000, -337.5, 0)) };
 
             Assert.True(new HollowCoreLiftingTool(data).Run(input));
 
-            Assert.Equal(before, Count(model));
+            Assert.Equal(before, ModellingTests.Objects(model).Count());
             Assert.Same(plane, model.GetWorkPlaneHandler().GetCurrentTransformationPlane());
-        }
-
-        private static int Count(Model model)
-        {
-            int count = 0;
-            for (ModelObjectEnumerator objects = model.GetModelObjectSelector().GetAllObjects(); objects.MoveNext();)
-                count++;
-            return count;
         }
     }
 }
