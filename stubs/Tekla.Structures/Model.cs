@@ -461,6 +461,7 @@ namespace Tekla.Structures.Model
                 double[] removed = cut.Span(start, end);
                 if (removed == null)
                     continue;
+                // Each span is replaced by what is left of it, so the spans stay in order along the line.
                 List<double[]> left = new List<double[]>();
                 foreach (double[] span in material)
                 {
@@ -479,7 +480,7 @@ namespace Tekla.Structures.Model
 
             ArrayList points = new ArrayList();
             Vector line = Vector.Between(point1, point2);
-            foreach (double t in material.OrderBy(span => span[0]).SelectMany(span => span))
+            foreach (double t in material.SelectMany(span => span))
                 if (t > 0 && t < 1)
                     points.Add(new Point(point1.X + t * line.X, point1.Y + t * line.Y, point1.Z + t * line.Z));
             return points;
