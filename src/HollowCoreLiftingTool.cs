@@ -199,7 +199,10 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                     assembly.Modify();
                 }
             }
-            catch (Exception exc) { }
+            catch (Exception exc)
+            {
+                Operation.DisplayPrompt(exc.ToString());
+            }
         }
 
         private void SetMarker(Point point, string txt)
