@@ -23,7 +23,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
         /// Clearance added beyond the slab's top face for the temporary cutting part; a cut taller
         /// than the slab by 5 on each side leaves no skin of material at the faces.
         /// </summary>
-        private const double m_spectatorOffset = 5;
+        private const double m_cutterClearance = 5;
 
         public HollowCoreLiftingTool(PluginData data) //this is used like first constructor in plugin, are there are settings put into UI component
         {
@@ -153,14 +153,14 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 Beam tempPart = new Beam();
                 // The cutter starts 5 above the top face and, with its profile height of depth
                 // plus 10, reaches 5 below the bottom face.
-                tempPart.StartPoint = new Point(point.X - lenth / 2, mainPart.GetSolid().MaximumPoint.Y + m_spectatorOffset, beamY);
-                tempPart.EndPoint = new Point(point.X + lenth / 2, mainPart.GetSolid().MaximumPoint.Y + m_spectatorOffset, beamY);
+                tempPart.StartPoint = new Point(point.X - lenth / 2, mainPart.GetSolid().MaximumPoint.Y + m_cutterClearance, beamY);
+                tempPart.EndPoint = new Point(point.X + lenth / 2, mainPart.GetSolid().MaximumPoint.Y + m_cutterClearance, beamY);
 
                 Tekla.Structures.Model.Profile tempProfile = tempPart.Profile;
                 // Profile is "width*height"; the comma is replaced because a culture with a
                 // decimal comma would print one in the numbers. Example: width 150 and depth 200
                 // give "150*210".
-                string profileString = (widht.ToString() + "*" + (offset + 2 * m_spectatorOffset).ToString()).Replace(',', '.');
+                string profileString = (widht.ToString() + "*" + (offset + 2 * m_cutterClearance).ToString()).Replace(',', '.');
 
                 tempPart.Class = "99";
                 tempPart.Position.Plane = Position.PlaneEnum.RIGHT;
