@@ -97,9 +97,9 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                             // Fills lineSegmentsList with one segment per core, running across its
                             // width. An empty result, for a section that is never found full
                             // depth, skips all modelling below.
-                            IList<Point> listOfPoints = GetPointsPlusTough(tempMainPart, ref lineSegmentsList);
+                            IList<Point> listOfPoints = GetWebCentres(tempMainPart, ref lineSegmentsList);
 
-                            IList<Point> points = GetPointsMiddleMan(listOfPoints);
+                            IList<Point> points = GetMiddlePoints(listOfPoints);
                             IList<Point> SelectedPointList;
                             // Location 0 aims at the centres of the solid webs between cores, any
                             // other value at the points between neighbouring web centres.
@@ -241,7 +241,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
         /// Returns the Z of the centre of each solid web, bottom to top, and fills lineSegments
         /// with one segment per core. Two points that are equal count once in every intersection.
         /// </summary>
-        private List<Point> GetPointsPlusTough(Part mainPart, ref List<LineSegment> lineSegments)
+        private List<Point> GetWebCentres(Part mainPart, ref List<LineSegment> lineSegments)
         {
             List<Point> listPoints = null;
             List<Point> newPoints = new List<Point>();
@@ -368,7 +368,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
         /// Gives one point between each pair of neighbours, n points giving n-1. p.Z plus half the
         /// absolute gap is the midpoint only because the input is sorted upward in Z.
         /// </summary>
-        private List<Point> GetPointsMiddleMan(IList<Point> points)
+        private List<Point> GetMiddlePoints(IList<Point> points)
         {
             List<Point> pointsMiddle = new List<Point>();
             for (int i = 0; i < points.Count - 1; i++)
@@ -480,7 +480,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 // slab edge.
                 if ((counter1 == 1 || counter1 == (points.Count - 2)) && PluginData.cutType == 1)
                 { //another cut on the other side if necessary
-                    if (CheckForProper(minimum, maximum, lineSegments, counter2))
+                    if (IsNearerMinimumEdge(minimum, maximum, lineSegments, counter2))
                     {
                         // The cut runs from beamY down to the slab's minimum Z.
                         length = Math.Abs(minimum.Z - beamY);
@@ -499,7 +499,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 // the nearer slab edge.
                 if ((counter1 == 0 || counter1 == points.Count - 1) && PluginData.cutType == 1)
                 {
-                    if (CheckForProper(minimum, maximum, lineSegments, counter2))
+                    if (IsNearerMinimumEdge(minimum, maximum, lineSegments, counter2))
                     {
                         length = Math.Abs(minimum.Z - lineSegments[counter2].Point2.Z);
                         beamY = lineSegments[counter2].Point2.Z;
@@ -523,7 +523,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
         /// True when the core segment lies nearer the slab's minimum Z edge than its maximum Z
         /// edge.
         /// </summary>
-        private bool CheckForProper(Point minimum, Point maximum, List<LineSegment> line, int i)
+        private bool IsNearerMinimumEdge(Point minimum, Point maximum, List<LineSegment> line, int i)
         {
             Point temp1 = new Point(line[i].Point1.X, line[i].Point1.Y, minimum.Z);
             Point temp2 = new Point(line[i].Point1.X, line[i].Point1.Y, maximum.Z);

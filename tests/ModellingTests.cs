@@ -41,7 +41,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020.Tests
 
             Assert.Equal(new[] { -562.5, -337.5, -112.5, 112.5, 337.5, 562.5 }, webs.Select(p => Math.Round(p.Z, 6)));
             Assert.Equal(new[] { -525.0, -375, -300, -150, -75, 75, 150, 300, 375, 525 }, cores.SelectMany(c => new[] { c.Point1.Z, c.Point2.Z }).Select(z => Math.Round(z, 6)));
-            Assert.Equal(new[] { -450.0, -225, 0, 225, 450 }, ((IList<Point>)Call("GetPointsMiddleMan", webs)).Select(p => Math.Round(p.Z, 6)));
+            Assert.Equal(new[] { -450.0, -225, 0, 225, 450 }, ((IList<Point>)Call("GetMiddlePoints", webs)).Select(p => Math.Round(p.Z, 6)));
         }
 
         [Fact]
@@ -149,7 +149,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020.Tests
         {
             slab = Program.ModelSlab(coreCount);
             model.GetWorkPlaneHandler().SetCurrentTransformationPlane(new TransformationPlane(slab.GetCoordinateSystem()));
-            return (IList<Point>)Call("GetPointsPlusTough", slab, cores);
+            return (IList<Point>)Call("GetWebCentres", slab, cores);
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020.Tests
         private double[] Cut(double pickZ)
         {
             IList<Point> webs = Section(5);
-            object[] args = { new Point(1000, 100, pickZ), data.location == 0 ? webs : Call("GetPointsMiddleMan", webs), cores, 0.0, slab, 0.0 };
+            object[] args = { new Point(1000, 100, pickZ), data.location == 0 ? webs : Call("GetMiddlePoints", webs), cores, 0.0, slab, 0.0 };
             double z = (double)Call("GetZValue", args);
             return new[] { z, (double)args[3], (double)args[5] };
         }
