@@ -77,7 +77,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                     Part mainPart = _Model.SelectModelObject(identifier) as Part;
 
                     List<LineSegment> lineSegmentsList = new List<LineSegment>();
-                    double length = 0;
+                    double cutWidth = 0;
 
                     if ((mainPart as Beam) != null)
                     {
@@ -107,13 +107,13 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
 
                             if (SelectedPointList.Count > 0)
                             {
-                                double beamY = 0;
+                                double cutStartZ = 0;
                                 Assembly assembly = tempMainPart.GetAssembly();
 
                                 // Only the Z of the pick is replaced by the nearest candidate, so
-                                // the lifter stays at the picked position along the slab. length
-                                // and beamY come back as the width and start of the cut.
-                                Point temp = new Point(endPoint.X, endPoint.Y, GetZValue(endPoint, SelectedPointList, lineSegmentsList, ref length, tempMainPart, ref beamY));
+                                // the lifter stays at the picked position along the slab.
+                                // cutWidth and cutStartZ come back as the width and start of the cut.
+                                Point temp = new Point(endPoint.X, endPoint.Y, GetZValue(endPoint, SelectedPointList, lineSegmentsList, ref cutWidth, tempMainPart, ref cutStartZ));
 
                                 if (!IsDefaultValue(PluginData.lifterComponent))
                                 {
@@ -123,8 +123,8 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                                 }
                                 // The cut and the filler are made only when both the set length
                                 // along the slab and the computed cut width are positive.
-                                if (PluginData.length > 0 && length > 0) //makes filling inside insert (COW), so that the lifter not only holds the outside shell
-                                    CreateClosingWeld(temp, PluginData.length, length, tempMainPart, beamY, ref assembly);
+                                if (PluginData.length > 0 && cutWidth > 0) //makes filling inside insert (COW), so that the lifter not only holds the outside shell
+                                    CreateClosingWeld(temp, PluginData.length, cutWidth, tempMainPart, cutStartZ, ref assembly);
                             }
                         }
                     }
@@ -144,7 +144,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
         }
         //methods
 
-        private void CreateClosingWeld(Point point, double lenth, double widht, Beam mainPart, double beamY, ref Assembly assembly)
+        private void CreateClosingWeld(Point point, double length, double width, Beam mainPart, double cutStartZ, ref Assembly assembly)
         {
             // Full depth of the slab along local Y, used as the filler height.
             double offset = Math.Abs(mainPart.GetSolid().MaximumPoint.Y - mainPart.GetSolid().MinimumPoint.Y);
@@ -153,14 +153,14 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 Beam tempPart = new Beam();
                 // The cutter starts 5 above the top face and, with its profile height of depth
                 // plus 10, reaches 5 below the bottom face.
-                tempPart.StartPoint = new Point(point.X - lenth / 2, mainPart.GetSolid().MaximumPoint.Y + m_cutterClearance, beamY);
-                tempPart.EndPoint = new Point(point.X + lenth / 2, mainPart.GetSolid().MaximumPoint.Y + m_cutterClearance, beamY);
+                tempPart.StartPoint = new Point(point.X - length / 2, mainPart.GetSolid().MaximumPoint.Y + m_cutterClearance, cutStartZ);
+                tempPart.EndPoint = new Point(point.X + length / 2, mainPart.GetSolid().MaximumPoint.Y + m_cutterClearance, cutStartZ);
 
                 Tekla.Structures.Model.Profile tempProfile = tempPart.Profile;
                 // Profile is "width*height"; the comma is replaced because a culture with a
                 // decimal comma would print one in the numbers. Example: width 150 and depth 200
                 // give "150*210".
-                string profileString = (widht.ToString() + "*" + (offset + 2 * m_cutterClearance).ToString()).Replace(',', '.');
+                string profileString = (width.ToString() + "*" + (offset + 2 * m_cutterClearance).ToString()).Replace(',', '.');
 
                 tempPart.Class = "99";
                 tempPart.Position.Plane = Position.PlaneEnum.RIGHT;
@@ -179,9 +179,9 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 Beam weldBeam = new Beam();
                 // Same footprint as the cutter but exactly the slab's depth, so the filler fills
                 // the cut flush with both faces.
-                weldBeam.StartPoint = new Point(point.X - lenth / 2, mainPart.GetSolid().MaximumPoint.Y, beamY);
-                weldBeam.EndPoint = new Point(point.X + lenth / 2, mainPart.GetSolid().MaximumPoint.Y, beamY);
-                weldBeam.Profile.ProfileString = (widht.ToString() + "*" + offset.ToString()).Replace(',', '.');
+                weldBeam.StartPoint = new Point(point.X - length / 2, mainPart.GetSolid().MaximumPoint.Y, cutStartZ);
+                weldBeam.EndPoint = new Point(point.X + length / 2, mainPart.GetSolid().MaximumPoint.Y, cutStartZ);
+                weldBeam.Profile.ProfileString = (width.ToString() + "*" + offset.ToString()).Replace(',', '.');
                 weldBeam.Class = "1";
                 weldBeam.Position.Plane = Position.PlaneEnum.RIGHT;
                 weldBeam.Position.Depth = Position.DepthEnum.BEHIND;
@@ -387,14 +387,14 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
         }
 
         /// <summary>
-        /// Returns the candidate Z nearest the pick. length gets the cut width and beamY the Z the
-        /// cut starts from. lineSegments must hold at least one segment.
+        /// Returns the candidate Z nearest the pick. cutWidth gets the cut width and cutStartZ the
+        /// Z the cut starts from. lineSegments must hold at least one segment.
         /// </summary>
-        private double GetZValue(Point point, IList<Point> points, List<LineSegment> lineSegments, ref double length, Beam mainPart, ref double beamY)
+        private double GetZValue(Point point, IList<Point> points, List<LineSegment> lineSegments, ref double cutWidth, Beam mainPart, ref double cutStartZ)
         {
             double z = 0;
             double minDistance = double.MaxValue;
-            int counter1 = 0;
+            int pointIndex = 0;
             for (int x = 0; x < points.Count; x++)
             {
                 Point p = points[x];
@@ -403,11 +403,11 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 {
                     minDistance = value;
                     z = p.Z;
-                    counter1 = x;
+                    pointIndex = x;
                 }
             }
             minDistance = double.MaxValue;
-            int counter2 = 0;
+            int segmentIndex = 0;
             // The pick is moved onto the segments' line, so only its Z decides which core is
             // nearest.
             Point temp = new Point(lineSegments[0].Point1.X, lineSegments[0].Point1.Y, point.Z);
@@ -419,43 +419,43 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 if (diss < minDistance)
                 {
                     minDistance = diss;
-                    length = lineSegments[i].Length();
-                    counter2 = i;
+                    cutWidth = lineSegments[i].Length();
+                    segmentIndex = i;
                 }
             }
             Point minimum = mainPart.GetSolid().MinimumPoint;
             Point maximum = mainPart.GetSolid().MaximumPoint;
             // Webs: an outer web is cut from its centre to the next core's near wall and back,
             // otherwise the cut spans from one core wall across the web to the next. Example: web
-            // centre 20 with the core wall at 60 gives length 80 and start 60.
+            // centre 20 with the core wall at 60 gives width 80 and start 60.
             if (PluginData.location == 0)
             {
-                if (counter1 == 0)
+                if (pointIndex == 0)
                 {
-                    length = 2 * Math.Abs(lineSegments[counter2].Point2.Z - z);
-                    beamY = lineSegments[counter2].Point2.Z;
+                    cutWidth = 2 * Math.Abs(lineSegments[segmentIndex].Point2.Z - z);
+                    cutStartZ = lineSegments[segmentIndex].Point2.Z;
                 }
-                else if (counter1 == points.Count - 1)
+                else if (pointIndex == points.Count - 1)
                 {
-                    length = 2 * Math.Abs(lineSegments[counter2].Point1.Z - z);
+                    cutWidth = 2 * Math.Abs(lineSegments[segmentIndex].Point1.Z - z);
                     // The top edge is cut downward from the wall, so the start is shifted up by
                     // the width.
-                    beamY = lineSegments[counter2].Point1.Z + length;
+                    cutStartZ = lineSegments[segmentIndex].Point1.Z + cutWidth;
                 }
-                else if (counter2 == 0)
+                else if (segmentIndex == 0)
                 {
-                    length = Math.Abs(lineSegments[counter2].Point1.Z - lineSegments[counter2 + 1].Point2.Z);
-                    beamY = lineSegments[counter2 + 1].Point2.Z;
+                    cutWidth = Math.Abs(lineSegments[segmentIndex].Point1.Z - lineSegments[segmentIndex + 1].Point2.Z);
+                    cutStartZ = lineSegments[segmentIndex + 1].Point2.Z;
                 }
-                else if (counter2 == lineSegments.Count - 1)
+                else if (segmentIndex == lineSegments.Count - 1)
                 {
-                    length = Math.Abs(lineSegments[counter2 - 1].Point1.Z - lineSegments[counter2].Point2.Z);
-                    beamY = lineSegments[counter2].Point2.Z;
+                    cutWidth = Math.Abs(lineSegments[segmentIndex - 1].Point1.Z - lineSegments[segmentIndex].Point2.Z);
+                    cutStartZ = lineSegments[segmentIndex].Point2.Z;
                 }
                 else
                 {
-                    var line1 = lineSegments[counter2 - 1];
-                    var line2 = lineSegments[counter2 + 1];
+                    var line1 = lineSegments[segmentIndex - 1];
+                    var line2 = lineSegments[segmentIndex + 1];
 
                     var diss1 = Distance.PointToLineSegment(temp, line1);
                     var diss2 = Distance.PointToLineSegment(temp, line2);
@@ -464,31 +464,31 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                     // the pick.
                     if (diss1 < diss2)
                     {
-                        var finalLine = new LineSegment(line1.Point1, lineSegments[counter2].Point2);
-                        length = finalLine.Length();
-                        beamY = lineSegments[counter2].Point2.Z;
+                        var finalLine = new LineSegment(line1.Point1, lineSegments[segmentIndex].Point2);
+                        cutWidth = finalLine.Length();
+                        cutStartZ = lineSegments[segmentIndex].Point2.Z;
                     }
                     else
                     {
-                        var finalLine = new LineSegment(lineSegments[counter2].Point1, line2.Point2);
-                        length = finalLine.Length();
-                        beamY = line2.Point2.Z;
+                        var finalLine = new LineSegment(lineSegments[segmentIndex].Point1, line2.Point2);
+                        cutWidth = finalLine.Length();
+                        cutStartZ = line2.Point2.Z;
                     }
                 }
 
                 // With cut type 1, a pick next to an outer web also carries the cut out to the
                 // slab edge.
-                if ((counter1 == 1 || counter1 == (points.Count - 2)) && PluginData.cutType == 1)
+                if ((pointIndex == 1 || pointIndex == (points.Count - 2)) && PluginData.cutType == 1)
                 { //another cut on the other side if necessary
-                    if (IsNearerMinimumEdge(minimum, maximum, lineSegments, counter2))
+                    if (IsNearerMinimumEdge(minimum, maximum, lineSegments, segmentIndex))
                     {
-                        // The cut runs from beamY down to the slab's minimum Z.
-                        length = Math.Abs(minimum.Z - beamY);
+                        // The cut runs from cutStartZ down to the slab's minimum Z.
+                        cutWidth = Math.Abs(minimum.Z - cutStartZ);
                     }
                     else
                     {
-                        length = length + Math.Abs(maximum.Z - beamY);
-                        beamY = maximum.Z;
+                        cutWidth = cutWidth + Math.Abs(maximum.Z - cutStartZ);
+                        cutStartZ = maximum.Z;
                     }
                 }
             }
@@ -497,22 +497,22 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
 
                 // Core centres at either end, with cut type 1, are cut from the core through to
                 // the nearer slab edge.
-                if ((counter1 == 0 || counter1 == points.Count - 1) && PluginData.cutType == 1)
+                if ((pointIndex == 0 || pointIndex == points.Count - 1) && PluginData.cutType == 1)
                 {
-                    if (IsNearerMinimumEdge(minimum, maximum, lineSegments, counter2))
+                    if (IsNearerMinimumEdge(minimum, maximum, lineSegments, segmentIndex))
                     {
-                        length = Math.Abs(minimum.Z - lineSegments[counter2].Point2.Z);
-                        beamY = lineSegments[counter2].Point2.Z;
+                        cutWidth = Math.Abs(minimum.Z - lineSegments[segmentIndex].Point2.Z);
+                        cutStartZ = lineSegments[segmentIndex].Point2.Z;
                     }
                     else
                     {
-                        length = Math.Abs(maximum.Z - lineSegments[counter2].Point1.Z);
-                        beamY = maximum.Z;
+                        cutWidth = Math.Abs(maximum.Z - lineSegments[segmentIndex].Point1.Z);
+                        cutStartZ = maximum.Z;
                     }
                 }
                 else
                 {
-                    beamY = lineSegments[counter2].Point2.Z;
+                    cutStartZ = lineSegments[segmentIndex].Point2.Z;
                 }
             }
 
@@ -633,12 +633,12 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
         }
 
         /// <summary>
-        /// widht is the slab's extent along X. Its half and the sign of the point's Z select one of
-        /// four quadrants. Axes, angle and offsets are mirrored so the lifter faces the same way
-        /// relative to the slab in each. A point exactly at half width or at Z 0 matches no
+        /// slabLength is the slab's extent along X. Its half and the sign of the point's Z select one
+        /// of four quadrants. Axes, angle and offsets are mirrored so the lifter faces the same way
+        /// relative to the slab in each. A point exactly at half length or at Z 0 matches no
         /// quadrant and keeps zero X and Z axes.
         /// </summary>
-        private bool SetupLifterPosition(Point point, LiftingDevice lifter, double widht, ref Assembly assembly)
+        private bool SetupLifterPosition(Point point, LiftingDevice lifter, double slabLength, ref Assembly assembly)
         {
             bool inserted = false;
 
@@ -659,18 +659,18 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
             double lifterOnPlaneValue = lifter.onPlaneValue;
             double lifterAtDepthValue = lifter.atDepthValue;
 
-            if (point.X < (widht / 2) && point.Z < 0)
+            if (point.X < (slabLength / 2) && point.Z < 0)
             {
                 fixedX.X = 1.0;
                 fixedZ.Z = 1.0;
             }
-            if (point.X > (widht / 2) && point.Z < 0)
+            if (point.X > (slabLength / 2) && point.Z < 0)
             {
                 fixedX.X = -1.0;
                 fixedZ.Z = 1.0;
                 lifterOnPlaneValue *= -1;
             }
-            if (point.X > (widht / 2) && point.Z > 0)
+            if (point.X > (slabLength / 2) && point.Z > 0)
             {
                 fixedX.X = -1.0;
                 fixedZ.Z = -1.0;
@@ -678,7 +678,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 lifterOnPlaneValue *= -1;
                 lifterAtDepthValue *= -1;
             }
-            if (point.X < (widht / 2) && point.Z > 0)
+            if (point.X < (slabLength / 2) && point.Z > 0)
             {
                 fixedX.X = 1.0;
                 fixedZ.Z = -1.0;
