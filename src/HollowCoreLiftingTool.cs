@@ -289,21 +289,21 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 return newPoints;
             pointSearchMaximumLine.Y = pointSearchMinimumLine.Y = y;
 
-            List<Point> points1By2 = new List<Point>();
+            List<Point> intersections = new List<Point>();
             foreach (Point p in mainPart.GetSolid().Intersect(pointSearchMaximumLine, pointSearchMinimumLine))
             {
-                if (!points1By2.Contains(p))
+                if (!intersections.Contains(p))
                 {
-                    points1By2.Add(p);
+                    intersections.Add(p);
                 }
 
             }
-            points1By2.Sort(new PointSorter("Z"));
+            intersections.Sort(new PointSorter("Z"));
             // With more than three hits, points 1 and 2 sorted by Z bound the first core, so their
             // mean is that core's centre across the width.
-            if (points1By2.Count > 3)
+            if (intersections.Count > 3)
             {
-                double newZCoord = (points1By2[2].Z + points1By2[1].Z) / 2;
+                double newZCoord = (intersections[2].Z + intersections[1].Z) / 2;
 
                 // A probe along Y through that core centre; its hits 1 and 2 are the core's lower
                 // and upper walls.
@@ -311,37 +311,37 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 Point pointSearchMinimumLine2 = new Point(pointSearchMaximumLine2);
                 pointSearchMinimumLine2.Y = -1000;
 
-                points1By2.Clear();
+                intersections.Clear();
                 foreach (Point p in mainPart.GetSolid().Intersect(pointSearchMaximumLine2, pointSearchMinimumLine2))
                 {
-                    if (!points1By2.Contains(p))
+                    if (!intersections.Contains(p))
                     {
-                        points1By2.Add(p);
+                        intersections.Add(p);
                     }
 
                 }
-                points1By2.Sort(new PointSorter("Y"));
-                if (points1By2.Count > 3)
+                intersections.Sort(new PointSorter("Y"));
+                if (intersections.Count > 3)
                 {
                     // Mid-height of the core. The line along Z at this height crosses every core,
                     // so the hits alternate solid start, solid end, and so on.
-                    double yCoord = (points1By2[1].Y + points1By2[2].Y) / 2;
+                    double yCoord = (intersections[1].Y + intersections[2].Y) / 2;
                     pointSearchMaximumLine.Y = yCoord;
                     pointSearchMinimumLine.Y = yCoord;
-                    points1By2.Clear();
+                    intersections.Clear();
                     foreach (Point p in mainPart.GetSolid().Intersect(pointSearchMaximumLine, pointSearchMinimumLine))
                     {
-                        if (!points1By2.Contains(p))
+                        if (!intersections.Contains(p))
                         {
-                            points1By2.Add(p);
+                            intersections.Add(p);
                         }
                     }
-                    points1By2.Sort(new PointSorter("Z"));
-                    listPoints = points1By2;
+                    intersections.Sort(new PointSorter("Z"));
+                    listPoints = intersections;
                 }
 
 
-                List<Point> pointsNewBasedLine = new List<Point>();
+                List<Point> coreWalls = new List<Point>();
                 // Pair (i, i+1) bounds one web, and its centre is kept. From the second pair on,
                 // points i-1 and i bound the core before it. Example: hits 0, 40, 120, 160 give
                 // web centres 20 and 140 and one core from 40 to 120.
@@ -349,16 +349,16 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 {
                     if (i > 0)
                     {
-                        pointsNewBasedLine.Add(listPoints[i - 1]);
-                        pointsNewBasedLine.Add(listPoints[i]);
+                        coreWalls.Add(listPoints[i - 1]);
+                        coreWalls.Add(listPoints[i]);
                     }
                     var centerpoint = GetCenterZPoint(listPoints[i].Z, listPoints[i + 1].Z);
                     newPoints.Add(new Point(listPoints[i].X, listPoints[i].Y, centerpoint));
                 }
 
-                for (int i = 0; i < pointsNewBasedLine.Count - 1; i += 2)
+                for (int i = 0; i < coreWalls.Count - 1; i += 2)
                 {
-                    lineSegments.Add(new LineSegment(new Point(pointsNewBasedLine[i]), new Point(pointsNewBasedLine[i + 1])));
+                    lineSegments.Add(new LineSegment(new Point(coreWalls[i]), new Point(coreWalls[i + 1])));
                 }
             }
             return newPoints;
