@@ -42,7 +42,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
             {
                 Picker picker = new Picker();
                 Part part = picker.PickObject(Picker.PickObjectEnum.PICK_ONE_PART) as Part;
-                cs_net_lib.CSLocalization locHelper = new CSLocalization("HCLT.Pickpoint");
+                CSLocalization locHelper = new CSLocalization("HCLT.Pickpoint");
                 Point picked = picker.PickPoint(locHelper.GetText("HCLT.Pickpoint1"));
                 inputs.Add(new InputDefinition(part.Identifier));
                 inputs.Add(new InputDefinition(picked));
@@ -92,7 +92,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                             // Z across its width, Y through its depth. The picked point is
                             // transformed too, so it compares with solid coordinates.
                             _Model.GetWorkPlaneHandler().SetCurrentTransformationPlane(new TransformationPlane(coordinateSystem));
-                            var transformation = Tekla.Structures.Geometry3d.MatrixFactory.ToCoordinateSystem(coordinateSystem);
+                            var transformation = MatrixFactory.ToCoordinateSystem(coordinateSystem);
                             endPoint = transformation.Transform(endPoint);
                             // Fills lineSegmentsList with one segment per core, running across its
                             // width. An empty result, for a section that is never found full
@@ -156,7 +156,6 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
                 tempPart.StartPoint = new Point(point.X - length / 2, mainPart.GetSolid().MaximumPoint.Y + m_cutterClearance, cutStartZ);
                 tempPart.EndPoint = new Point(point.X + length / 2, mainPart.GetSolid().MaximumPoint.Y + m_cutterClearance, cutStartZ);
 
-                Tekla.Structures.Model.Profile tempProfile = tempPart.Profile;
                 // Profile is "width*height"; the comma is replaced because a culture with a
                 // decimal comma would print one in the numbers. Example: width 150 and depth 200
                 // give "150*210".
@@ -164,7 +163,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
 
                 tempPart.Class = "99";
                 tempPart.Position.Plane = Position.PlaneEnum.RIGHT;
-                tempProfile.ProfileString = profileString;
+                tempPart.Profile.ProfileString = profileString;
                 tempPart.Position.Depth = Position.DepthEnum.BEHIND;
                 tempPart.Insert();
 
@@ -576,8 +575,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
         public Vector GetUpDirection(Vector XAxis, Vector YAxis, Vector ZAxis)
         {
             Vector Axis = new Vector();
-            int value = upDirection;
-            switch (value)
+            switch (upDirection)
             {
                 case 1:
                     Axis = new Vector(YAxis);
@@ -611,8 +609,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
         {            
             LiftingDevice lifter = null;
             // An empty component name gives no lifter, and Run then places none.
-            bool lifterNameContainer = PluginData.lifterComponent != String.Empty;
-            if (lifterNameContainer)
+            if (PluginData.lifterComponent != String.Empty)
             {
                 LiftingDevice lifterTemp = new LiftingDevice(PluginData.lifterComponent, PluginData.lifterProperties);
                 lifterTemp.upDirection = PluginData.lifterUpDirection;
@@ -645,9 +642,7 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
             Component comp = new Component();
             comp.LoadAttributesFromFile(lifter.attrFileName);
 
-            Component compTemp = comp;
-            string compName = lifter.deviceName;
-            compTemp.Name = compName;
+            comp.Name = lifter.deviceName;
 
             #region vector stuff
             //Default Lifter orientation
@@ -707,24 +702,24 @@ namespace CS_Hollow_Core_Lifting_Tool_Net_m020
             Point p2 = new Point(p);
             p2.Translate(upDirection.X, upDirection.Y, upDirection.Z);
             input.AddOneInputPosition(p2);
-            compTemp.SetComponentInput(input);
+            comp.SetComponentInput(input);
 
-            compTemp.SetAttribute("rotation", lifter.rotation);
-            compTemp.SetAttribute("rotateAngle", angle);
-            compTemp.SetAttribute("atDepth", lifter.atDepth);
-            compTemp.SetAttribute("atDepthOffset", lifterAtDepthValue);
-            compTemp.SetAttribute("onPlane", lifter.onPlane);
-            compTemp.SetAttribute("onPlaneOffset", lifterOnPlaneValue);
+            comp.SetAttribute("rotation", lifter.rotation);
+            comp.SetAttribute("rotateAngle", angle);
+            comp.SetAttribute("atDepth", lifter.atDepth);
+            comp.SetAttribute("atDepthOffset", lifterAtDepthValue);
+            comp.SetAttribute("onPlane", lifter.onPlane);
+            comp.SetAttribute("onPlaneOffset", lifterOnPlaneValue);
 
 
-            inserted = compTemp.Insert();
+            inserted = comp.Insert();
 
             if (inserted)
             {
                 Assembly tempAssembly = new Assembly();
 
-                (comp as ModelObject).Select();
-                ModelObjectEnumerator children = (comp as ModelObject).GetChildren();
+                comp.Select();
+                ModelObjectEnumerator children = comp.GetChildren();
                 while (children.MoveNext())
                 {
                     if ((children.Current as Part) != null)
